@@ -1,0 +1,16 @@
+public class LevelData
+{
+    public int TargetCore;
+    public int[] TiledDatas = new int[10 * 10];
+
+    public int GetTiledData(int idx)
+    {
+        // An out-of-range index reads cell 0 instead of throwing.
+        if (idx < 0 || idx >= TiledDatas.Length)
+        {
+            idx = 0;
+        }
+
+        return TiledDatas[idx];
+    }
+}
