@@ -585,6 +585,7 @@ public class LevelManager
                 m_DestroyList[i].SetSortingLayer("UI");
             }
             EventDispatcher.Notify(GlobalEventsName.Events_ShowGuide, m_DestroyList[0], ENGuideType.enLevel);
+            EventDispatcher.Notify(GlobalEventsName.Events_ShowGuideBG, m_DestroyList[0]);
             AndroidManager.ShowChessMatchGuideSuccess();
         }
     }
@@ -951,6 +952,7 @@ public class LevelManager
         {
             User.Instance.GuideType = ENGuideType.enRedPacket;
             EventDispatcher.Notify(GlobalEventsName.Events_ShowGuide, m_RedPacketBlocker, ENGuideType.enRedPacket);
+            EventDispatcher.Notify(GlobalEventsName.Events_ShowGuideBG, m_RedPacketBlocker);
             AndroidManager.ShowRedPacketPropGuideSuccess();
         }
     }

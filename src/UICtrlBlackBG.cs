@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using U3D_Render;
 /// <summary>
 /// Darkens the screen with a circle placed at the guide's blocker, then fades out and hides itself
 /// when the guide closes.
@@ -26,6 +25,8 @@ public class UICtrlBlackBG : MonoBehaviour
         m_Begin = false;
         m_TimerSwitch = false;
         Root.SetActive(false);
+        EventDispatcher.AddListener(GlobalEventsName.Events_ShowGuideBG, this, "OnShowGuide");
+        EventDispatcher.AddListener(GlobalEventsName.Events_CloseGuide, this, "OnCloseGuide");
     }
 
     public void OnShowGuide(Blocker blocker)
@@ -71,6 +72,7 @@ public class UICtrlBlackBG : MonoBehaviour
 
     public void OnDestroy()
     {
-
+        EventDispatcher.RemoveListener(GlobalEventsName.Events_ShowGuideBG, this, "OnShowGuide");
+        EventDispatcher.RemoveListener(GlobalEventsName.Events_CloseGuide, this, "OnCloseGuide");
     }
 }

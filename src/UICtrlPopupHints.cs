@@ -94,6 +94,7 @@ public class UICtrlPopupHints : MonoBehaviour
             }
 
             Animation.Play(ANIMA_NAME);
+            StartCoroutine(CloseHint());
         }
     }
 

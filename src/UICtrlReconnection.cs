@@ -8,6 +8,16 @@ public class UICtrlReconnection : MonoBehaviour
     public Button RestartBtn;
     public Button ContinueBtn;
 
+    private void Awake()
+    {
+        RegisterEvents();
+    }
+
+    private void OnDestroy()
+    {
+        DeregisterEvents();
+    }
+
     private void RegisterEvents()
     {
         RestartBtn.onClick.AddListener(OnClickRestartBtn);
@@ -38,6 +48,7 @@ public class UICtrlReconnection : MonoBehaviour
         if (FSManager.Instance.IsReconnection)
         {
             AndroidManager.RestartAlertShow();
+            InitUI();
         }
 
         Root.SetActive(FSManager.Instance.IsReconnection);

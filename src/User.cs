@@ -26,7 +26,7 @@ public class User
     private ShowCashRedPacketPropData m_ShowCashRedPacketPropData;
     private ShowCoinPropData m_ShowCoinPropData;
     private CollectAnimData m_CollectAnimData;
-    private LoadNextLevelData m_LoadNextLevelData;
+    private LoadNextLevelData m_LoadNextLevelData = new LoadNextLevelData();
     private RedPacketRainData m_RedPacketRainData;
     private BonusDogsEntranceData m_bonusDogsEntranceData;
     private BounsDogsCollectAniData m_bonusDogsCollectAniData;
