@@ -147,8 +147,9 @@ public static class Program
     }
 
     /// <summary>
-    /// The board (each tile's blocker id or "."), every active Text, the watched objects that are
-    /// on, the downloaded pictures and the 2D camera's size.
+    /// The board (each tile's blocker id or "." and the prizes on it), every active Text, the watched objects that are
+    /// on, the clips that the screen's animations play, the downloaded pictures and the
+    /// 2D camera's size.
     /// </summary>
     private static void Show()
     {
@@ -164,6 +165,13 @@ public static class Program
                 }
                 Console.WriteLine(string.Join(" ", ids));
             }
+            foreach (Tiled tiled in LevelManager.Instance.Map.TiledArray)
+            {
+                if (tiled.Blocker != null && tiled.Blocker.AttachmentType != ENCollectType.enNone)
+                {
+                    Console.WriteLine("prize: " + tiled.Row + " " + tiled.Col + " " + tiled.Blocker.AttachmentType);
+                }
+            }
         }
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
@@ -178,6 +186,14 @@ public static class Program
             }
         }
         Console.WriteLine(shown);
+        foreach (Animation animation in UnityEngine.Object.FindObjectsOfType<Animation>())
+        {
+            string clip = Scene.ClipNames.Find(animation.IsPlaying);
+            if (clip != null && animation.transform.root.name == "UI")
+            {
+                Console.WriteLine("playing: " + animation.gameObject.name + " " + clip);
+            }
+        }
         foreach (RawImage image in UnityEngine.Object.FindObjectsOfType<RawImage>())
         {
             if (image.texture is Texture2D texture)

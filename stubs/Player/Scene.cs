@@ -50,6 +50,23 @@ public static class Scene
         "UICtrlGame.LuckyBag_obj", "UICtrlPopupHints.GameSuccess"
     };
 
+    /// <summary>
+    /// Objects that the scene holds inside another one that the code shows and hides, where the
+    /// names do not tell it: each listed field's object is moved under the other field's object.
+    /// </summary>
+    private static readonly Dictionary<string, string> m_Parents = new Dictionary<string, string>
+    {
+        { "CurLevel_Text", "OldLevelGroup_obj" }, { "CurLevelTargetScore_txt", "OldLevelGroup_obj" },
+        { "AllLevel_txt", "OldLevelGroup_obj" }, { "Progress_txt", "OldLevelGroup_obj" },
+        { "SliderProgress", "OldLevelGroup_obj" }, { "TargetSuccess", "OldLevelGroup_obj" },
+        { "NewCurrentLevel_txt", "NewLevelGroup_obj" }, { "NewCurrentScore_txt", "NewLevelGroup_obj" },
+        { "NewScoreSlider_progress", "NewLevelGroup_obj" }, { "NewStarGoList", "NewLevelGroup_obj" },
+        { "GameEndScoreText", "GameEndTips_ani" }, { "GameEndNumText", "GameEndTips_ani" },
+        { "RedPacket", "RedPacketRoot" }, { "RedPacket_Text", "RedPacketRoot" },
+        { "NewuserWelfare", "NewuserWelfareRoot" }, { "NewuserWelfareNum_txt", "NewuserWelfareRoot" },
+        { "NewuserWelfareTargetTips_txt", "NewuerWelfareTaskRoot_obj" }
+    };
+
     private static readonly Dictionary<string, string> m_RootNames = new Dictionary<string, string>
     {
         { "GuideRoot", "GuideRoot" }, { "UICtrlBlackBG", "BlackBG" }, { "UICtrlGame", "Game" },
@@ -228,6 +245,37 @@ public static class Scene
                 holders[field.Name.Replace("_Root_obj", "").Replace("_obj", "")] = go.transform;
             }
         }
+        foreach (KeyValuePair<string, string> parent in m_Parents)
+        {
+            FieldInfo child = type.GetField(parent.Key);
+            FieldInfo holder = type.GetField(parent.Value);
+            if (child != null && holder != null)
+            {
+                Transform into = holder.GetValue(target) is GameObject go ? go.transform : ((Component)holder.GetValue(target)).transform;
+                object value = child.GetValue(target);
+                foreach (object entry in value as IList ?? new[] { value })
+                {
+                    Owner(entry).SetParent(into, false);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The object that holds a field's value: its own, or the parent of a [Serializable] entry's.
+    /// </summary>
+    private static Transform Owner(object value)
+    {
+        if (value is GameObject go)
+        {
+            return go.transform;
+        }
+        if (value is Component component)
+        {
+            return component.transform;
+        }
+        FieldInfo first = Array.Find(value.GetType().GetFields(), field => field.GetValue(value) is GameObject || field.GetValue(value) is Component);
+        return Owner(first.GetValue(value)).parent;
     }
 
     /// <summary>
@@ -291,26 +339,37 @@ public static class Scene
     }
 
     /// <summary>
-    /// A blank clip of 0.5 s for every clip name the code plays: the "Anim_" constants of the game,
-    /// and the one it plays as a literal.
+    /// Every clip name the code plays: the "Anim_" constants of the game, and the one it plays as a
+    /// literal.
     /// </summary>
-    private static void AddClips(Animation animation)
+    public static List<string> ClipNames
     {
-        if (m_ClipNames == null)
+        get
         {
-            m_ClipNames = new List<string> { "Anim_UI_HandGuide_Hand" };
-            foreach (Type type in m_Game.GetTypes())
+            if (m_ClipNames == null)
             {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                m_ClipNames = new List<string> { "Anim_UI_HandGuide_Hand" };
+                foreach (Type type in m_Game.GetTypes())
                 {
-                    if (field.IsLiteral && field.GetRawConstantValue() is string clip && clip.StartsWith("Anim_") && !m_ClipNames.Contains(clip))
+                    foreach (FieldInfo constant in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        m_ClipNames.Add(clip);
+                        if (constant.IsLiteral && constant.GetRawConstantValue() is string clip && clip.StartsWith("Anim_") && !m_ClipNames.Contains(clip))
+                        {
+                            m_ClipNames.Add(clip);
+                        }
                     }
                 }
             }
+            return m_ClipNames;
         }
-        foreach (string clip in m_ClipNames)
+    }
+
+    /// <summary>
+    /// A blank clip of 0.5 s for every clip name the code plays.
+    /// </summary>
+    private static void AddClips(Animation animation)
+    {
+        foreach (string clip in ClipNames)
         {
             animation.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
         }

@@ -88,6 +88,8 @@ namespace UnityEngine
             return true;
         }
 
+        public bool IsPlaying(string name) => m_Playing == name;
+
         public void Stop()
         {
             m_Playing = null;

@@ -37,6 +37,8 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
+        public Transform root => m_Parent == null ? this : m_Parent.root;
+
         public Vector3 position
         {
             get { return m_Parent == null ? localPosition : m_Parent.position + localPosition; }
