@@ -16,7 +16,6 @@ public class GuideRoot : MonoBehaviour
 
     private void Awake()
     {
-        Root.SetActive(false);
         ReceiveMoneyBtn.onClick.AddListener(OnClickReceiveMoneyBtn);
         DailyMissionBtn.onClick.AddListener(OnClickDailyMissionBtn);
     }

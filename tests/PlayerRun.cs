@@ -23,13 +23,14 @@ public static class PlayerRun
     public static string Run(string lines, int seed = 1, string prefs = null, string screen = null)
     {
         string script = Path.GetTempFileName();
+        string ownPrefs = prefs == null ? NewPrefs() : null;
         File.WriteAllText(script, lines);
         ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
         info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
         info.ArgumentList.Add("--seed");
         info.ArgumentList.Add(seed.ToString());
         info.ArgumentList.Add("--prefs");
-        info.ArgumentList.Add(prefs ?? NewPrefs());
+        info.ArgumentList.Add(prefs ?? ownPrefs);
         if (screen != null)
         {
             info.ArgumentList.Add("--screen");
@@ -41,6 +42,10 @@ public static class PlayerRun
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
             File.Delete(script);
+            if (ownPrefs != null)
+            {
+                File.Delete(ownPrefs);
+            }
             return output.Replace("\r", "");
         }
     }

@@ -47,7 +47,7 @@ public static class Scene
         "UICtrlGame.RedPackageRain_Root_obj", "UICtrlGame.Lottery_Root_obj", "UICtrlGame.ReceiveCoin_Root_obj",
         "UICtrlGame.LuckyBox_obj", "UICtrlGame.BonusDogsEntrance_obj", "UICtrlGame.BonusDogsCollectAni_obj",
         "UICtrlGame.GameEndTips_ani", "UICtrlGame.DailyMissionCorner_obj", "UICtrlGame.WeakGuideRoot_obj",
-        "UICtrlGame.LuckyBag_obj", "UICtrlPopupHints.GameSuccess"
+        "UICtrlGame.LuckyBag_obj", "UICtrlPopupHints.GameSuccess", "GuideRoot.Root"
     };
 
     /// <summary>
@@ -64,7 +64,8 @@ public static class Scene
         { "GameEndScoreText", "GameEndTips_ani" }, { "GameEndNumText", "GameEndTips_ani" },
         { "RedPacket", "RedPacketRoot" }, { "RedPacket_Text", "RedPacketRoot" },
         { "NewuserWelfare", "NewuserWelfareRoot" }, { "NewuserWelfareNum_txt", "NewuserWelfareRoot" },
-        { "NewuserWelfareTargetTips_txt", "NewuerWelfareTaskRoot_obj" }
+        { "NewuserWelfareTargetTips_txt", "NewuerWelfareTaskRoot_obj" },
+        { "NewuerWelfareCanReceiveRoot_obj", "NewuserWelfareRoot" }, { "NewuerWelfareTaskRoot_obj", "NewuserWelfareRoot" }
     };
 
     private static readonly Dictionary<string, string> m_RootNames = new Dictionary<string, string>
