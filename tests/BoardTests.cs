@@ -159,7 +159,7 @@ public class BoardTests
         Assert.Equal($"{5 * (n * n + m * m + k * k) + 200}/800", PlayerRun.Text(output, "Progress_txt"));
     }
 
-    // Taps the first group from the bottom until none is left; returns the script, the score and
+    // Taps the first group from the bottom until none is left; returns the script, the score,
     // the pieces left and the board shown before each tap.
     static (string script, int score, int left, List<int[,]> boards) PlayToEnd()
     {
