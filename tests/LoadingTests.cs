@@ -53,11 +53,16 @@ public class LoadingTests
     [Fact]
     public void StartCallsTheHostAndShowsItsLoadingTip()
     {
-        string output = PlayerRun.Run("show\n");
+        string output = PlayerRun.Run("wait 0.5\nshow\nwait 5\nshow\n");
         Assert.True(Index(output, "java: onUnityInitFinished()") >= 0);
         Assert.True(Index(output, "java: onUnityInitFinished()") < Index(output, "java: onStartLoading()"));
         Assert.Equal("Loading tip", PlayerRun.Text(output, "Tip_txt"));
         Assert.Contains("shown: Loading", PlayerRun.Lines(output));
+        // The bar eases toward 0.98 and never fills.
+        string[] fills = PlayerRun.Lines(output).Where(line => line.StartsWith("fill: Progress ")).ToArray();
+        float early = float.Parse(fills[0].Substring(15), System.Globalization.CultureInfo.InvariantCulture);
+        Assert.InRange(early, 0.3f, 0.97f);
+        Assert.Equal("fill: Progress 0.98", fills[1]);
     }
 
     [Fact]
@@ -120,6 +125,7 @@ public class LoadingTests
         Assert.DoesNotContain("java: onLoadingFinished()", before);
         Assert.Empty(PlayerRun.Boards(before));
         Assert.Contains("Tip_txt: Loading tip", before);
+        Assert.DoesNotContain("fill: Progress", before);
         string after = string.Join("\n", lines.Skip(restart));
         Assert.True(Index(after, "java: onLoadingFinished()") < Index(after, "java: onStartGame(False)"));
         Assert.Single(PlayerRun.Boards(after));

@@ -147,9 +147,9 @@ public static class Program
     }
 
     /// <summary>
-    /// The board (each tile's blocker id or "." and the prizes on it), every active Text, the watched objects that are
-    /// on, the clips that the screen's animations play, the downloaded pictures and the
-    /// 2D camera's size.
+    /// The board (each tile's blocker id or "." and the prizes on it), every active Text, the bars
+    /// that are not full, the watched objects that are on, the clips that the screen's animations
+    /// play, the downloaded pictures and the 2D camera's size.
     /// </summary>
     private static void Show()
     {
@@ -176,6 +176,13 @@ public static class Program
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             Console.WriteLine(text.gameObject.name + ": " + text.text);
+        }
+        foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>())
+        {
+            if (image.fillAmount < 1)
+            {
+                Console.WriteLine("fill: " + image.gameObject.name + " " + image.fillAmount.ToString("0.###", CultureInfo.InvariantCulture));
+            }
         }
         StringBuilder shown = new StringBuilder("shown:");
         foreach (KeyValuePair<string, GameObject> watched in Scene.Watched)
