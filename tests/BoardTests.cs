@@ -232,6 +232,28 @@ public class BoardTests
         Assert.Equal(new[] { 0, 1, 1 }, parts.Take(3).Select(p => Count(p, "java: noTouchActionLittleSecond()")).ToArray());
     }
 
+    // The group that the hints play on: CheckEnd's tile, the first in guid order (from the top left)
+    // with a same-id neighbour, as `show` prints it.
+    static string Hint(int[,] board)
+    {
+        (int row, int col) tile = Enumerable.Range(0, 100).Select(i => (i / 10, i % 10))
+            .First(t => board[t.Item1, t.Item2] != 0 && PlayerRun.Group(board, t.Item1, t.Item2).Count > 1);
+        return "tips:" + string.Concat(PlayerRun.Group(board, tile.row, tile.col).OrderBy(t => t).Select(t => " " + t.row + "," + t.col));
+    }
+
+    [Fact]
+    public void HintsPlayAfterThreeSecondsOfEveryTurn()
+    {
+        string hint = Hint(First);
+        string[] tile = hint.Split(' ')[1].Split(',');
+        string output = PlayerRun.Run("set getBombCondition 100\n" + Start + "wait 0.5\nshow\nwait 2\nshow\ntap " + tile[0] + " " + tile[1] + "\nwait 4\nshow\n");
+        string[] tips = PlayerRun.Lines(output).Where(line => line.StartsWith("tips:")).ToArray();
+        Assert.Equal("tips:", tips[0]);
+        Assert.Equal(hint, tips[1]);
+        int[,] before = PlayerRun.Boards(output)[1];
+        Assert.Equal(Hint(After(before, PlayerRun.Group(before, int.Parse(tile[0]), int.Parse(tile[1])))), tips[2]);
+    }
+
     [Fact]
     public void RestartFromReconnectionBuildsNewBoard()
     {

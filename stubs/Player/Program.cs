@@ -5,12 +5,18 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static class Program
 {
+    /// <summary>
+    /// The piece's prefab component, which plays its clips.
+    /// </summary>
+    private static readonly FieldInfo m_Mono = typeof(Blocker).GetField("m_Mono", BindingFlags.Instance | BindingFlags.NonPublic);
+
     public static void Main(string[] args)
     {
         string script = null;
@@ -147,8 +153,8 @@ public static class Program
     }
 
     /// <summary>
-    /// The board (each tile's blocker id or "." and the prizes on it), every active Text, the bars
-    /// that are not full, the watched objects that are on, the clips that the screen's animations
+    /// The board (each tile's blocker id or "." and the prizes and hint clips on it), every active
+    /// Text, the bars that are not full, the watched objects that are on, the clips that the screen's animations
     /// play, the downloaded pictures and the 2D camera's size.
     /// </summary>
     private static void Show()
@@ -165,13 +171,19 @@ public static class Program
                 }
                 Console.WriteLine(string.Join(" ", ids));
             }
+            StringBuilder tips = new StringBuilder("tips:");
             foreach (Tiled tiled in LevelManager.Instance.Map.TiledArray)
             {
                 if (tiled.Blocker != null && tiled.Blocker.AttachmentType != ENCollectType.enNone)
                 {
                     Console.WriteLine("prize: " + tiled.Row + " " + tiled.Col + " " + tiled.Blocker.AttachmentType);
                 }
+                if (tiled.Blocker != null && ((BlocerMono)m_Mono.GetValue(tiled.Blocker)).Animation.IsPlaying("Anim_Select"))
+                {
+                    tips.Append(' ').Append(tiled.Row).Append(',').Append(tiled.Col);
+                }
             }
+            Console.WriteLine(tips);
         }
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
