@@ -154,8 +154,8 @@ public static class Program
 
     /// <summary>
     /// The board (each tile's blocker id or "." and the prizes and hint clips on it), every active
-    /// Text, the bars that are not full, the watched objects that are on, the clips that the screen's animations
-    /// play, the downloaded pictures and the 2D camera's size.
+    /// Text, the bars that are not full, the watched objects that are on, the clips that the screen's
+    /// animations play, the downloaded pictures and the 2D camera's size.
     /// </summary>
     private static void Show()
     {
