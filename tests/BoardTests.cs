@@ -232,6 +232,20 @@ public class BoardTests
         Assert.Equal(new[] { 0, 1, 1 }, parts.Take(3).Select(p => Count(p, "java: noTouchActionLittleSecond()")).ToArray());
     }
 
+    [Fact]
+    public void ClearGoesColumnByColumnFromTheBottomUp()
+    {
+        (int row, int col) tile = Tiles().OrderByDescending(t => PlayerRun.Group(First, t.row, t.col).Count).First();
+        List<(int row, int col)> order = PlayerRun.Group(First, tile.row, tile.col).OrderBy(t => t.col).ThenByDescending(t => t.row).ToList();
+        StringBuilder script = new StringBuilder("set getBombCondition 100\n" + Start + "tap " + tile.row + " " + tile.col + "\nshow\n");
+        script.Insert(script.Length, "wait 0.066\nshow\n", order.Count - 1);
+        List<int[,]> boards = PlayerRun.Boards(PlayerRun.Run(script.ToString()));
+        for (int i = 0; i < order.Count; i++)
+        {
+            Assert.Equal(order.Take(i + 1).OrderBy(t => t), Tiles().Where(t => boards[i][t.row, t.col] == 0).OrderBy(t => t));
+        }
+    }
+
     // The group that the hints play on: CheckEnd's tile, the first in guid order (from the top left)
     // with a same-id neighbour, as `show` prints it.
     static string Hint(int[,] board)
