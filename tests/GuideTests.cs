@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class GuideTests
@@ -14,19 +13,6 @@ public class GuideTests
     /// A plain start with no saved score (seed 1, default screen), shared by the tests that read it.
     /// </summary>
     private static readonly Lazy<string> m_Start = new Lazy<string>(() => PlayerRun.Run(Started + "show\n"));
-
-    /// <summary>
-    /// The output cut after each `show`: part i holds what came before show i and what it printed.
-    /// </summary>
-    private static string[] Shows(string output)
-    {
-        return Regex.Split(output, "(?m)^camera: .*$");
-    }
-
-    private static string[] Shown(string part)
-    {
-        return PlayerRun.Lines(part).Last(line => line.StartsWith("shown:")).Split(' ');
-    }
 
     private static string TapAll(params (int row, int col)[] except)
     {
@@ -46,21 +32,21 @@ public class GuideTests
     {
         string start = m_Start.Value;
         Assert.DoesNotContain("java: onRestartAlertShow()", start);
-        Assert.DoesNotContain("Reconnection", Shown(start));
+        Assert.DoesNotContain("Reconnection", PlayerRun.Shown(start));
         int[,] board = PlayerRun.Boards(start)[0];
         var (row, col) = PlayerRun.FindGroup(board);
         string prefs = PlayerRun.NewPrefs();
         File.WriteAllText(prefs, "{\"MaxLevel\":3,\"AllCore\":50,\"ShowAreaGuide\":0}");
 
-        string[] parts = Shows(PlayerRun.Run(Started + "show\n" + TapAll() + "wait 1\nclick ContinueBtn\nshow\n"
+        string[] parts = PlayerRun.Shows(PlayerRun.Run(Started + "show\n" + TapAll() + "wait 1\nclick ContinueBtn\nshow\n"
             + $"tap {row} {col}\nwait 1\nshow\n", prefs: prefs));
 
         Assert.Contains("java: onRestartAlertShow()", parts[0]);
-        Assert.Contains("Reconnection", Shown(parts[0]));
+        Assert.Contains("Reconnection", PlayerRun.Shown(parts[0]));
         Assert.Equal("上次游戏获得50分，是否继续？", PlayerRun.Text(parts[0], "DescribeTxt"));
         Assert.DoesNotContain("onClickDisappear", parts[1]);
         Assert.Contains("java: onClickContinueGame()", parts[1]);
-        Assert.DoesNotContain("Reconnection", Shown(parts[1]));
+        Assert.DoesNotContain("Reconnection", PlayerRun.Shown(parts[1]));
         Assert.Contains($"java: onClickDisappear({PlayerRun.Group(board, row, col).Count})", parts[2]);
     }
 
@@ -70,24 +56,24 @@ public class GuideTests
         string script = Started.Replace("120}", "120,\"is_guide_level\":true}") + "show\n";
         string first = PlayerRun.Run(script);
         Assert.Contains("java: onShowChessMatchGuideSuccess()", first);
-        Assert.Contains("GuideRoot", Shown(first));
-        Assert.Contains("BlackBG", Shown(first));
+        Assert.Contains("GuideRoot", PlayerRun.Shown(first));
+        Assert.Contains("BlackBG", PlayerRun.Shown(first));
         // The guided group is CheckEnd's: the first tile, row by row from the top-left, with a
         // same-id neighbour.
         int[,] board = PlayerRun.Boards(first)[0];
         int guid = Enumerable.Range(0, 100).First(g => board[g / 10, g % 10] != 0 && PlayerRun.Group(board, g / 10, g % 10).Count > 1);
         List<(int row, int col)> group = PlayerRun.Group(board, guid / 10, guid % 10);
 
-        string[] parts = Shows(PlayerRun.Run(script + TapAll(group.ToArray()) + "wait 1\nshow\n"
+        string[] parts = PlayerRun.Shows(PlayerRun.Run(script + TapAll(group.ToArray()) + "wait 1\nshow\n"
             + $"tap {group[0].row} {group[0].col}\nwait 1\nshow\n"));
 
         Assert.DoesNotContain("java: onClick", parts[1]);
         Assert.Equal(board, PlayerRun.Boards(parts[1])[0]);
-        Assert.Contains("GuideRoot", Shown(parts[1]));
+        Assert.Contains("GuideRoot", PlayerRun.Shown(parts[1]));
         Assert.Contains("java: onClickChessMatchGuide()", parts[2]);
         Assert.Contains($"java: onClickDisappear({group.Count})", parts[2]);
-        Assert.DoesNotContain("GuideRoot", Shown(parts[2]));
-        Assert.DoesNotContain("BlackBG", Shown(parts[2]));
+        Assert.DoesNotContain("GuideRoot", PlayerRun.Shown(parts[2]));
+        Assert.DoesNotContain("BlackBG", PlayerRun.Shown(parts[2]));
     }
 
     [Fact]
@@ -101,31 +87,31 @@ public class GuideTests
         int row = int.Parse(prize[1]);
         int col = int.Parse(prize[2]);
 
-        string[] parts = Shows(PlayerRun.Run(script + TapAll((row, col)) + "wait 1\nshow\n" + $"tap {row} {col}\nwait 1\nshow\n"));
+        string[] parts = PlayerRun.Shows(PlayerRun.Run(script + TapAll((row, col)) + "wait 1\nshow\n" + $"tap {row} {col}\nwait 1\nshow\n"));
 
         Assert.DoesNotContain("java: onClick", parts[1]);
         Assert.Equal(PlayerRun.Boards(first)[0], PlayerRun.Boards(parts[1])[0]);
         Assert.Contains("java: onClickRedPacketPropGuide()\njava: onClickCashRedPacket(True)", parts[2]);
-        Assert.DoesNotContain("GuideRoot", Shown(parts[2]));
+        Assert.DoesNotContain("GuideRoot", PlayerRun.Shown(parts[2]));
     }
 
     [Fact]
     public void ButtonGuidesIgnoreTheBoardUntilTheirButton()
     {
-        string[] parts = Shows(PlayerRun.Run(Started.Replace("120}", "120,\"cash_page_guide_needed\":true}") + "show\n"
+        string[] parts = PlayerRun.Shows(PlayerRun.Run(Started.Replace("120}", "120,\"cash_page_guide_needed\":true}") + "show\n"
             + TapAll() + "wait 1\nclick ReceiveMoneyBtn\nshow\n"
             + "send OnShowDailyTaskGuideEvent\nwait 0.2\nshow\n" + TapAll() + "wait 1\nclick DailyMissionBtn\nshow\n"));
 
         Assert.Contains("java: onShowWithdrawGuideSuccess()", parts[0]);
-        Assert.Contains("GuideRoot", Shown(parts[0]));
+        Assert.Contains("GuideRoot", PlayerRun.Shown(parts[0]));
         Assert.DoesNotContain("onClickDisappear", parts[1]);
         Assert.Contains("java: onClickWithdrawGuide()\njava: onClickCoinValue(True)", parts[1]);
-        Assert.DoesNotContain("GuideRoot", Shown(parts[1]));
+        Assert.DoesNotContain("GuideRoot", PlayerRun.Shown(parts[1]));
         Assert.Contains("java: onShowDailyTaskGuideSuccess()", parts[2]);
-        Assert.Contains("GuideRoot", Shown(parts[2]));
+        Assert.Contains("GuideRoot", PlayerRun.Shown(parts[2]));
         Assert.DoesNotContain("onClickDisappear", parts[3]);
         Assert.Contains("java: onClickDailyTaskGuide()\njava: goToTaskPage()", parts[3]);
-        Assert.DoesNotContain("GuideRoot", Shown(parts[3]));
+        Assert.DoesNotContain("GuideRoot", PlayerRun.Shown(parts[3]));
     }
 
     [Fact]
@@ -134,29 +120,29 @@ public class GuideTests
         int[,] board = PlayerRun.Boards(m_Start.Value)[0];
         var (row, col) = PlayerRun.FindGroup(board);
 
-        string[] parts = Shows(PlayerRun.Run(Started + "send OnShowOrRefreshNewUserWelfareEvent "
+        string[] parts = PlayerRun.Shows(PlayerRun.Run(Started + "send OnShowOrRefreshNewUserWelfareEvent "
             + "{\"is_need_guide\":true,\"new_user_welfare_target\":12.9}\nwait 0.5\nshow\n" + $"tap {row} {col}\nwait 1\nshow\n"));
 
-        Assert.Contains("NewuserWelfareGuideRoot_obj", Shown(parts[0]));
+        Assert.Contains("NewuserWelfareGuideRoot_obj", PlayerRun.Shown(parts[0]));
         Assert.Contains("java: onNewUserWelfareGuideHide()", parts[1]);
         Assert.DoesNotContain("onClickDisappear", parts[1]);
         Assert.Equal(board, PlayerRun.Boards(parts[1])[0]);
-        Assert.DoesNotContain("NewuserWelfareGuideRoot_obj", Shown(parts[1]));
+        Assert.DoesNotContain("NewuserWelfareGuideRoot_obj", PlayerRun.Shown(parts[1]));
     }
 
     [Fact]
     public void HandGuideShowsLateAndHidesOnTap()
     {
-        string[] parts = Shows(PlayerRun.Run(Started + "send OnShowHandGuideEvent {\"show_type\":1}\nwait 0.1\nshow\nwait 0.15\nshow\n"
+        string[] parts = PlayerRun.Shows(PlayerRun.Run(Started + "send OnShowHandGuideEvent {\"show_type\":1}\nwait 0.1\nshow\nwait 0.15\nshow\n"
             + "tap 0 0\nwait 0.5\nshow\nsend OnShowHandGuideEvent {\"show_type\":5}\nwait 0.5\nshow\n"));
 
         Assert.Contains("java: onShowHandGuideSuccess(1)", parts[0]);
-        Assert.DoesNotContain("WeakGuideRoot_obj", Shown(parts[0]));
-        Assert.Contains("WeakGuideRoot_obj", Shown(parts[1]));
+        Assert.DoesNotContain("WeakGuideRoot_obj", PlayerRun.Shown(parts[0]));
+        Assert.Contains("WeakGuideRoot_obj", PlayerRun.Shown(parts[1]));
         Assert.Contains("java: onHideHandGuide()", parts[2]);
-        Assert.DoesNotContain("WeakGuideRoot_obj", Shown(parts[2]));
+        Assert.DoesNotContain("WeakGuideRoot_obj", PlayerRun.Shown(parts[2]));
         Assert.DoesNotContain("onShowHandGuideSuccess", parts[3]);
-        Assert.DoesNotContain("WeakGuideRoot_obj", Shown(parts[3]));
+        Assert.DoesNotContain("WeakGuideRoot_obj", PlayerRun.Shown(parts[3]));
     }
 
     [Fact]
@@ -169,12 +155,12 @@ public class GuideTests
             script.Append(tap > 0 ? "wait 1\n" : "").Append($"tap {9 - tap % 100 / 10} {tap % 10}\n");
         }
         // The level ends about 0.25 s after that tap, and the hint shows at once.
-        string[] parts = Shows(PlayerRun.Run(script + "wait 0.3\nshow\nwait 1.1\nshow\nwait 0.2\nshow\n"));
+        string[] parts = PlayerRun.Shows(PlayerRun.Run(script + "wait 0.3\nshow\nwait 1.1\nshow\nwait 0.2\nshow\n"));
 
         Assert.Contains("java: onGameClickDisappearFinished", parts[0]);
-        Assert.Contains("GameSuccess", Shown(parts[0]));
-        Assert.Contains("GameSuccess", Shown(parts[1]));
-        Assert.DoesNotContain("GameSuccess", Shown(parts[2]));
+        Assert.Contains("GameSuccess", PlayerRun.Shown(parts[0]));
+        Assert.Contains("GameSuccess", PlayerRun.Shown(parts[1]));
+        Assert.DoesNotContain("GameSuccess", PlayerRun.Shown(parts[2]));
     }
 
     [Fact]

@@ -70,19 +70,6 @@ public class HostMessageTests
     }
 
     /// <summary>
-    /// What each `show` printed (the lines up to its camera line).
-    /// </summary>
-    private static string[] Shows(string output)
-    {
-        return output.Split("\ncamera: ");
-    }
-
-    private static string[] Shown(string show)
-    {
-        return PlayerRun.Lines(show).Last(l => l.StartsWith("shown:")).Split(' ');
-    }
-
-    /// <summary>
     /// The calls to the host that contain part, leaving out the idle-time call.
     /// </summary>
     private static string[] Java(string output, string part)
@@ -144,7 +131,7 @@ public class HostMessageTests
     [Fact]
     public void CollectAnimFliesThenTheBoxShowsTheValue()
     {
-        string[] shows = Shows(PlayerRun.Run(Script("send OnShowCollectAnimEvent {\"type\":2,\"totalCoin\":5000}",
+        string[] shows = PlayerRun.Shows(PlayerRun.Run(Script("send OnShowCollectAnimEvent {\"type\":2,\"totalCoin\":5000}",
             "send OnShowCollectAnimEvent {\"type\":1,\"totalCoin\":3.5}", "wait 0.5", "show", "wait 1", "show")));
         Assert.Equal(("120", ""), (PlayerRun.Text(shows[0], "Coin_Text"), PlayerRun.Text(shows[0], "RedPacket_Text")));
         Assert.Equal(("5000", "3.50"), (PlayerRun.Text(shows[1], "Coin_Text"), PlayerRun.Text(shows[1], "RedPacket_Text")));
@@ -153,18 +140,18 @@ public class HostMessageTests
     [Fact]
     public void CoinRedPacketTaskAndWelfareMessagesSetTheTopBar()
     {
-        string[] shows = Shows(PlayerRun.Run(Script("send OnRefreshCoinValueEvent {\"coin_value\":123456789}",
+        string[] shows = PlayerRun.Shows(PlayerRun.Run(Script("send OnRefreshCoinValueEvent {\"coin_value\":123456789}",
             "send OnShowCashRedPacketEnterEvent {\"enabled\":true,\"total\":3.5}", "send OnRefreshTaskCountEvent {\"task_count\":4}",
             "send OnShowOrRefreshNewUserWelfareEvent {\"new_user_welfare_target\":12.9,\"is_start_take_task\":true,\"tip_msg\":\"abc\",\"could_take_tasks_count\":1}",
             "show", "send OnShowCashRedPacketEnterEvent {\"enabled\":false,\"total\":3.5}", "send OnRefreshTaskCountEvent {\"task_count\":0}",
             "send OnRemoveNewUserWelfareEvent x", "show")));
         Assert.Equal(new[] { "123456789", "3.50", "4", "12", "abc" },
             new[] { "Coin_Text", "RedPacket_Text", "DailyMissionCorner_txt", "NewuserWelfareNum_txt", "NewuserWelfareTargetTips_txt" }.Select(n => PlayerRun.Text(shows[0], n)));
-        Assert.Subset(new HashSet<string>(Shown(shows[0])), new HashSet<string> { "NewuserWelfareRoot", "NewuerWelfareCanReceiveRoot_obj", "DailyMissionCorner_obj" });
+        Assert.Subset(new HashSet<string>(PlayerRun.Shown(shows[0])), new HashSet<string> { "NewuserWelfareRoot", "NewuerWelfareCanReceiveRoot_obj", "DailyMissionCorner_obj" });
         Assert.Equal("123456789", PlayerRun.Text(shows[1], "Coin_Text"));
         Assert.Null(PlayerRun.Text(shows[1], "RedPacket_Text"));
         Assert.Null(PlayerRun.Text(shows[1], "DailyMissionCorner_txt"));
-        Assert.DoesNotContain("NewuserWelfareRoot", Shown(shows[1]));
+        Assert.DoesNotContain("NewuserWelfareRoot", PlayerRun.Shown(shows[1]));
     }
 
     [Fact]
@@ -178,14 +165,14 @@ public class HostMessageTests
             "click LuckyBag_btn", "send OnRemoveAdTaskEnterEvent x", "send OnHideLotteryEvent x", "send OnHideDailyChestEntryEvent x",
             "send OnHideBonusDogEnterEvent x", "send OnRefreshUpgradeLuckyBagEvent {\"isShow\":true,\"isShowProgress\":false,\"currentLevel\":2,\"targetLevel\":5}",
             "wait 2.9", "show", "wait 0.2", "show", "send OnShowBonusDogCollectAnimEvent {\"bonus_dog_progress\":0.1}", "key escape", "show"));
-        string[] shows = Shows(output);
+        string[] shows = PlayerRun.Shows(output);
         string[] entries = { "TreasureBox", "ReceiveCoin_Root_obj", "LuckyBox_obj", "Lottery_Root_obj", "BonusDogsEntrance_obj", "BonusDogsCollectAni_obj", "LuckyBag_obj" };
-        Assert.Subset(new HashSet<string>(Shown(shows[0])), new HashSet<string>(entries));
+        Assert.Subset(new HashSet<string>(PlayerRun.Shown(shows[0])), new HashSet<string>(entries));
         Assert.Equal(("2.5", "45.67%", "第2/5关"), (PlayerRun.Text(shows[0], "BonusDogsEntranceValue_txt"),
             PlayerRun.Text(shows[0], "BonusDogsCollectAniProgress_txt"), PlayerRun.Text(shows[0], "LuckyBag_txt")));
         Assert.Equal(new[] { "java: onClickFloatTreasureBox()", "java: onAdTaskEnterClick()", "java: onClickDailyChestEntry()",
             "java: onLotteryClick()", "java: gotoBonusDog()", "java: UpgradeLuckyBagClick()" }, Java(shows[1], ""));
-        Assert.Equal(new[] { "BonusDogsCollectAni_obj", "LuckyBag_obj" }, Shown(shows[1]).Intersect(entries));
+        Assert.Equal(new[] { "BonusDogsCollectAni_obj", "LuckyBag_obj" }, PlayerRun.Shown(shows[1]).Intersect(entries));
         Assert.Equal("明日继续", PlayerRun.Text(shows[1], "LuckyBag_txt"));
         Assert.Contains("playing: BonusDogsCollectAni_ani Anim_bonusdogs_open", PlayerRun.Lines(shows[1]));
         Assert.Contains("playing: BonusDogsCollectAni_ani Anim_bonusdogs_close", PlayerRun.Lines(shows[2]));
@@ -202,13 +189,13 @@ public class HostMessageTests
         Assert.Equal(new[] { "RedPackageRain_TimeCount_txt: 01:05", "java: onRedPacketRainClick(False)", "RedPackageRain_TimeCount_txt: 00:00",
             "java: onRedPacketRainComplete()", "java: onRedPacketRainClick(True)", "java: onRedPacketRainComplete()", "java: onRedPacketRainClick(True)" },
             PlayerRun.Lines(output).Where(l => l.Contains("RedPacketRain") || l.Contains("RedPackageRain_TimeCount")));
-        Assert.Contains("RedPackageRain_Root_obj", Shown(Shows(output)[3]));
+        Assert.Contains("RedPackageRain_Root_obj", PlayerRun.Shown(PlayerRun.Shows(output)[3]));
     }
 
     [Fact]
     public void BubblesShowAsTheHostAllowsAndAClickSendsTheValue()
     {
-        string[] shows = Shows(PlayerRun.Run(Script("send OnAddBubbleEvent {\"value\":30}", "show", "click Bubbles0", "show",
+        string[] shows = PlayerRun.Shows(PlayerRun.Run(Script("send OnAddBubbleEvent {\"value\":30}", "show", "click Bubbles0", "show",
             "set isBubbleShowValue false", "send OnAddBubbleEvent {\"value\":40}", "show", "click Bubbles0",
             "set isBubbleShowValue true", "set getBubbleShowCount 0", "send OnAddBubbleEvent {\"value\":50}", "show", "click Bubbles0")));
         Assert.Equal("30", PlayerRun.Text(shows[0], "BubbleValues0"));
@@ -226,7 +213,7 @@ public class HostMessageTests
         string output = PlayerRun.Run(Script("send OnShowOrRefreshNewUserWelfareEvent {\"new_user_welfare_target\":1}", "show",
             "click Head", "click RedPacket", "click NewuserWelfare", "click Task", "click Coin"));
         Assert.Equal(new[] { "java: goToProfilePage()", "java: goToCashRedPacketPage()", "java: goToNewUserWelfarePage()",
-            "java: goToTaskPage()", "java: onClickCoinValue(False)" }, Java(Shows(output).Last(), ""));
+            "java: goToTaskPage()", "java: onClickCoinValue(False)" }, Java(PlayerRun.Shows(output).Last(), ""));
     }
 
     private static IEnumerator Failing()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Runs the Player (built beside the tests) in a fresh process with typed lines, as a user runs it,
@@ -88,6 +89,22 @@ public static class PlayerRun
     {
         string[] ids = line.Split(' ');
         return ids.Length == 10 && ids.All(id => id == "." || id.All(char.IsDigit));
+    }
+
+    /// <summary>
+    /// The output cut after each `show`: part i holds what came before show i and what it printed.
+    /// </summary>
+    public static string[] Shows(string output)
+    {
+        return Regex.Split(output, "(?m)^camera: .*$");
+    }
+
+    /// <summary>
+    /// The words of the last `shown:` line in a part of the output.
+    /// </summary>
+    public static string[] Shown(string part)
+    {
+        return Lines(part).Last(line => line.StartsWith("shown:")).Split(' ');
     }
 
     /// <summary>
