@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.Reflection;
+using UnityEngine;
 
 /// <summary>
 /// Static dispatch by event name. Handlers are public instance methods found by name through
@@ -18,7 +19,7 @@ public class EventDispatcher
 
     /// <summary>
     /// A repeated (obj, funName) pair is ignored. If no public method has that name, callback is
-    /// null and every Notify to it fails silently. An overloaded name makes GetMethod throw, and a
+    /// null and every Notify to it logs an error. An overloaded name makes GetMethod throw, and a
     /// null obj throws.
     /// </summary>
     public static void AddListener(string eventName, object obj, string funName)
@@ -63,14 +64,16 @@ public class EventDispatcher
     }
 
     /// <summary>
-    /// args must match the handler's parameters. Mismatches and handler exceptions are swallowed. A
-    /// handler that removes a listener during the loop shifts the list and skips the next one.
+    /// args must match the handler's parameters. Mismatches and handler exceptions are logged, and
+    /// the other handlers still run. The loop runs over a copy, so a handler may add or remove
+    /// listeners.
     /// </summary>
     public static void Notify(string eventName, params object[] args)
     {
         List<EventData> listeners;
         if (m_events.TryGetValue(eventName, out listeners))
         {
+            listeners = new List<EventData>(listeners);
             for (int i = 0; i < listeners.Count; i++)
             {
                 EventData l = listeners[i];
@@ -78,9 +81,9 @@ public class EventDispatcher
                 {
                     l.callback.Invoke(l.obj, args);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-
+                    Debug.LogException(e.InnerException ?? e);
                 }
             }
         }

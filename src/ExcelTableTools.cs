@@ -53,6 +53,10 @@ public class ExcelTableTools
                 // Any non-zero number reads as true.
                 info.SetValue(obj, (cell.NumericCellValue != 0), null);
             }
+            else if (cell != null && cell.CellType == CellType.Boolean)
+            {
+                info.SetValue(obj, cell.BooleanCellValue, null);
+            }
             else
             {
                 info.SetValue(obj, false, null);

@@ -41,8 +41,9 @@ public class GUIProgress : MonoBehaviour
                 m_curX = m_tarX;
                 if (m_endAction != null)
                 {
-                    // The callback runs before the display update, and the return skips drawing
-                    // the final value on that step.
+                    // The final value is drawn before the callback runs, as the return skips the
+                    // display update below.
+                    UpdateDisplay(m_curX);
                     m_endAction();
                     m_endAction = null;
                     m_ifShouldChangeSlide = false;

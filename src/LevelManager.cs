@@ -293,6 +293,7 @@ public class LevelManager
                 }
                 catch (Exception e)
                 {
+                    m_starScoreList.Clear();
                     m_starScoreList.Add(1000);
                     m_starScoreList.Add(2000);
                     m_starScoreList.Add(3000);
@@ -933,7 +934,7 @@ public class LevelManager
         for (int i = 0; i < tileds.Length; i++)
         {
             Tiled t = tileds[i];
-            if (t != null && t.Blocker != null && !t.Blocker.IsMarkDestroy && t.Blocker.ID != coinBlockerId && t.Blocker.ID != dailyChestBlockerId &&
+            if (t != null && t.Blocker != null && !t.Blocker.IsMarkDestroy && t.Blocker != m_CoinBlocker && t.Blocker != m_DailyChestBlocker &&
                 t.Blocker.IsBaseBlocker())
             {
                 m_AllBlockers.Add(t.Blocker);
@@ -979,7 +980,7 @@ public class LevelManager
         for (int i = 0; i < tileds.Length; i++)
         {
             Tiled t = tileds[i];
-            if (t != null && t.Blocker != null && !t.Blocker.IsMarkDestroy && t.Blocker.ID != redPacketBlockerId && t.Blocker.ID != dailyChestBlockerId &&
+            if (t != null && t.Blocker != null && !t.Blocker.IsMarkDestroy && t.Blocker != m_RedPacketBlocker && t.Blocker != m_DailyChestBlocker &&
                 t.Blocker.IsBaseBlocker())
             {
                 m_AllBlockers.Add(t.Blocker);
@@ -1016,7 +1017,7 @@ public class LevelManager
         for (int i = 0; i < tileds.Length; i++)
         {
             Tiled t = tileds[i];
-            if (t != null && t.Blocker != null && !t.Blocker.IsMarkDestroy && t.Blocker.ID != redPacketBlockerId && t.Blocker.ID != coinBlockerId &&
+            if (t != null && t.Blocker != null && !t.Blocker.IsMarkDestroy && t.Blocker != m_RedPacketBlocker && t.Blocker != m_CoinBlocker &&
                 t.Blocker.IsBaseBlocker())
             {
                 m_AllBlockers.Add(t.Blocker);

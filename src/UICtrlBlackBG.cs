@@ -32,6 +32,8 @@ public class UICtrlBlackBG : MonoBehaviour
     public void OnShowGuide(Blocker blocker)
     {
         m_Begin = true;
+        // A fade-out still running from the last close must not hide this guide.
+        m_TimerSwitch = false;
         Root.SetActive(true);
         Vector3 pos = blocker.Position;
         SircleAni.gameObject.transform.position = pos;

@@ -355,13 +355,10 @@ public class UICtrlGame : MonoBehaviour
         DownloadHandlerTexture texDl = new DownloadHandlerTexture(true);
         request.downloadHandler = texDl;
         yield return request.SendWebRequest();
-        // Only network errors are checked. On other failures the downloaded texture is still taken
-        // from the handler.
-        if (!request.isNetworkError)
+        // An error status such as not found is a failure too: no picture is taken, so a later status
+        // event tries again.
+        if (!request.isNetworkError && !request.isHttpError)
         {
-            // This texture is replaced on the next line by the one from the download handler, so
-            // only the handler's texture is shown.
-            m_curUserHeadIcon = new Texture2D(m_headWidth, m_headHeight);
             m_curUserHeadIcon = texDl.texture;
 
             HeadImg.texture = m_curUserHeadIcon;
@@ -369,6 +366,7 @@ public class UICtrlGame : MonoBehaviour
             // placeholder tint.
             HeadImg.color = Color.white;
         }
+        request.Dispose();
     }
 
     public void OnQuitGame()
@@ -436,8 +434,7 @@ public class UICtrlGame : MonoBehaviour
 
     /// <summary>
     /// Each timer block hides its object only after the timer reaches the clip length taken when
-    /// the close started. Most of them count up with fixedDeltaTime, not deltaTime, so their real
-    /// duration depends on the frame rate compared with the fixed step.
+    /// the close started. They count up with deltaTime, so they follow real frame time.
     /// </summary>
     public void Update()
     {
@@ -452,7 +449,7 @@ public class UICtrlGame : MonoBehaviour
                 m_timer = 0;
                 m_timerSwitch = false;
             }
-            m_timer += Time.fixedDeltaTime;
+            m_timer += Time.deltaTime;
         }
         if(m_tasktimerSwitch)
         {
@@ -462,7 +459,7 @@ public class UICtrlGame : MonoBehaviour
                 m_tasktimer = 0;
                 m_tasktimerSwitch = false;
             }
-            m_tasktimer += Time.fixedDeltaTime;
+            m_tasktimer += Time.deltaTime;
         }
 
         if (m_RedPacketRainTimecountSwitch)
@@ -472,7 +469,7 @@ public class UICtrlGame : MonoBehaviour
             if (m_RedPacketTotolSeconds >= 0)
             {
                 RedPackageRain_TimeCount_txt.text = TimeUtils.GetFormatCountDownStr(m_RedPacketTotolSeconds);
-                // This counts down with deltaTime, unlike the guide timers, so it follows real
+                // This counts down with deltaTime, like the guide timers, so it follows real
                 // frame time.
                 m_RedPacketTotolSeconds -= Time.deltaTime;
             }
@@ -494,7 +491,7 @@ public class UICtrlGame : MonoBehaviour
             }
             else
             {
-                m_ScoreTipsTimer += Time.fixedDeltaTime;
+                m_ScoreTipsTimer += Time.deltaTime;
             }
         }
         if (m_AreaGuideTimerSwitch)
@@ -507,7 +504,7 @@ public class UICtrlGame : MonoBehaviour
             }
             else
             {
-                m_AreaGuideTimer += Time.fixedDeltaTime;
+                m_AreaGuideTimer += Time.deltaTime;
             }
         }
 

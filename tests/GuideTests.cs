@@ -74,6 +74,12 @@ public class GuideTests
         Assert.Contains($"java: onClickDisappear({group.Count})", parts[2]);
         Assert.DoesNotContain("GuideRoot", PlayerRun.Shown(parts[2]));
         Assert.DoesNotContain("BlackBG", PlayerRun.Shown(parts[2]));
+
+        // A guide shown while the last one's background still fades out keeps its background.
+        string next = PlayerRun.Run(script + $"tap {group[0].row} {group[0].col}\nwait 0.2\n"
+            + "send OnShowCashRedPacketPropEvent {\"is_need_guide\":true}\nwait 1\nshow\n");
+        Assert.Contains("java: onShowRedPacketPropGuideSuccess()", next);
+        Assert.Contains("BlackBG", PlayerRun.Shown(next));
     }
 
     [Fact]

@@ -49,6 +49,7 @@ public class LibraryCallTests
         sheetRow.CreateCell(2).SetCellValue(2.5);
         sheetRow.CreateCell(3).SetCellValue(-2);
         sheetRow.CreateCell(4).SetCellValue(7);
+        sheetRow.CreateCell(5).SetCellValue(true);
         Row row = new Row();
 
         Assert.True(Set(row, "Name", sheetRow.GetCell(0)));
@@ -62,6 +63,8 @@ public class LibraryCallTests
         Assert.Equal(2.5f, row.Scale);
         Assert.True(row.On);
         Assert.Equal((short)7, row.Small);
+        Assert.True(Set(row, "On", sheetRow.GetCell(5)));
+        Assert.True(row.On);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using System.Net.Http;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient m_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         private readonly string m_Url;
@@ -17,6 +17,8 @@ namespace UnityEngine.Networking
 
         public bool isNetworkError { get; private set; }
 
+        public bool isHttpError { get; private set; }
+
         /// <summary>
         /// Performs the request before it returns; the operation is already done.
         /// </summary>
@@ -25,6 +27,7 @@ namespace UnityEngine.Networking
             try
             {
                 HttpResponseMessage response = m_Client.GetAsync(m_Url).GetAwaiter().GetResult();
+                isHttpError = (int)response.StatusCode >= 400;
                 downloadHandler?.ReceiveData(response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult());
             }
             catch (Exception)
@@ -32,6 +35,14 @@ namespace UnityEngine.Networking
                 isNetworkError = true;
             }
             return new UnityWebRequestAsyncOperation();
+        }
+
+        /// <summary>
+        /// Nothing native is held here; the download handler is let go.
+        /// </summary>
+        public void Dispose()
+        {
+            downloadHandler = null;
         }
     }
 
