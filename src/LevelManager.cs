@@ -916,19 +916,6 @@ public class LevelManager
         if (m_RedPacketBlocker != null)
             return;
         //过滤金币格子 
-        int coinBlockerId = -1;
-        if (m_CoinBlocker != null)
-        {
-            coinBlockerId = m_CoinBlocker.ID;
-        }
-
-        int dailyChestBlockerId = -1;
-        if (m_DailyChestBlocker != null)
-        {
-            dailyChestBlockerId = m_DailyChestBlocker.ID;
-        }
-
-
         Tiled[] tileds = m_Map.TiledArray;
         m_AllBlockers.Clear();
         for (int i = 0; i < tileds.Length; i++)
@@ -963,18 +950,6 @@ public class LevelManager
         if (m_CoinBlocker != null)
             return;
         //过滤红包格子
-        int redPacketBlockerId = -1;
-        if (m_RedPacketBlocker != null)
-        {
-            redPacketBlockerId = m_RedPacketBlocker.ID;
-        }
-
-        int dailyChestBlockerId = -1;
-        if (m_DailyChestBlocker != null)
-        {
-            dailyChestBlockerId = m_DailyChestBlocker.ID;
-        }
-
         Tiled[] tileds = m_Map.TiledArray;
         m_AllBlockers.Clear();
         for (int i = 0; i < tileds.Length; i++)
@@ -999,19 +974,7 @@ public class LevelManager
         if (m_DailyChestBlocker != null)
             return;
         //过滤红包格子
-        int redPacketBlockerId = -1;
-        if (m_RedPacketBlocker != null)
-        {
-            redPacketBlockerId = m_RedPacketBlocker.ID;
-        }
-
         //过滤金币格子
-        int coinBlockerId = -1;
-        if (m_CoinBlocker != null)
-        {
-            coinBlockerId = m_CoinBlocker.ID;
-        }
-
         Tiled[] tileds = m_Map.TiledArray;
         m_AllBlockers.Clear();
         for (int i = 0; i < tileds.Length; i++)

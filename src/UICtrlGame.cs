@@ -92,8 +92,6 @@ public class UICtrlGame : MonoBehaviour
     public RectTransform TopGroup_rect;
     public RectTransform MiddleGroup_rect;
     public Animation TreasureBoxAni;
-    private int m_headWidth = 88;
-    private int m_headHeight = 88;
     public GameObject RedPackageRain_Root_obj;
     public Button RedPackageRain_Click_btn;
     public GameObject RedPackageRain_ReceiveSignal_obj;
