@@ -90,7 +90,7 @@ public class Blocker
     }
     public bool IsAreaBlocker()
     {
-        return m_Id == 101;
+        return m_Id == BlockerManager.AREA_BLOCKER_ID;
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ public class BlockerManager
         }
     }
 
-    private const int AREA_BLOCKER_ID = 101;
+    public const int AREA_BLOCKER_ID = 101;
     private Dictionary<ENBlockerType, List<Blocker>> m_Blockers = new Dictionary<ENBlockerType, List<Blocker>>();
     private Dictionary<ENBlockerType, List<GameObject>> m_Prefabs = new Dictionary<ENBlockerType, List<GameObject>>();
 

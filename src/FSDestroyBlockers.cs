@@ -81,7 +81,7 @@ public class FSDestroyBlockers : FSBase {
         // k is destroyed blockers minus blasts, and the score is 5k² + DesEffectScore × blasts.
         // Example: 12 destroyed by 2 blasts gives k = 10, so 500 + 2 × DesEffectScore.
         var k = Mathf.Max(0, destNum - LevelManager.Instance.DestroyEffectCount);
-        LevelManager.Instance.AddCore(5 * k * k + LevelManager.Instance.DesEffectScore * LevelManager.Instance.DestroyEffectCount);
+        LevelManager.Instance.AddCore(LevelManager.DES_BASE_SCORE * k * k + LevelManager.Instance.DesEffectScore * LevelManager.Instance.DestroyEffectCount);
         LevelManager.Instance.ShowCore(LevelManager.Instance.DestroyTileds);
 
         if (AndroidManager.HasBombEffect() &&//有炸弹活动
@@ -92,7 +92,7 @@ public class FSDestroyBlockers : FSBase {
             if (!LevelManager.Instance.IsShowPropTips || User.Instance.ShowAreaGuide != 0)
             {
                 //创建炸弹3*3
-                BlockerManager.Instance.Build(101, LevelManager.Instance.ClickTiled);
+                BlockerManager.Instance.Build(BlockerManager.AREA_BLOCKER_ID, LevelManager.Instance.ClickTiled);
                 FallingManager.Instance.RemoveTiledCache(LevelManager.Instance.ClickTiled);
                 //引导
                 if (User.Instance.ShowAreaGuide == 0)

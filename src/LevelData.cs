@@ -1,7 +1,7 @@
 public class LevelData
 {
     public int TargetCore;
-    public int[] TiledDatas = new int[10 * 10];
+    public int[] TiledDatas = new int[TiledMap.ROW * TiledMap.COL];
 
     public int GetTiledData(int idx)
     {

@@ -156,7 +156,7 @@ public class TiledMapTouchHelper
             }
             return;
         }
-        else if ((int)type >= 101)
+        else if (type >= ENGuideType.enWeak_Destory)
         {
             //弱引导关闭
             EventDispatcher.Notify(GlobalEventsName.Events_OnWeakGuideChecked);

@@ -386,7 +386,7 @@ public class User
         {
             // Hand guides map to 100 + show_type, e.g. show_type 2 gives guide value 102. The
             // notification is sent only when the guide is actually claimed.
-            m_GuideType = (ENGuideType)(100 + m_ShowHandGuideData.show_type);
+            m_GuideType = ENGuideType.enZero + m_ShowHandGuideData.show_type;
             EventDispatcher.Notify(GlobalEventsName.Events_Receive_OnShowHandGuide);
         }
         
