@@ -14,7 +14,6 @@ public class CameraAdapter : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        var screenHeight = Screen.height;
         var orthSize = MapCamera.orthographicSize;
         var baseOrthSize = orthSize;
         float aspectRatio = Screen.width * 1.0f / Screen.height;

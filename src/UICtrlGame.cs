@@ -1041,7 +1041,7 @@ public class UICtrlGame : MonoBehaviour
 			// 100/200/400 and score 300, progress is 0.65 + 0.35 * (100/200) = 0.825. Equal second
 			// and third thresholds make the divisor zero.
 			tmpCurrentProgress = m_oneStarScoreScale + m_twoStarScoreScale +
-				(m_threeStarScoreScale * ((float)((float)(LevelManager.Instance.CurLevelCore - LevelManager.Instance.StarScoreList[1]) / (float)(LevelManager.Instance.StarScoreList[2] - LevelManager.Instance.StarScoreList[1]))));
+				(m_threeStarScoreScale * ((float)(LevelManager.Instance.CurLevelCore - LevelManager.Instance.StarScoreList[1]) / (LevelManager.Instance.StarScoreList[2] - LevelManager.Instance.StarScoreList[1])));
 		}
 		else if (tmpCompletedCount >= 1)
 		{
@@ -1049,14 +1049,14 @@ public class UICtrlGame : MonoBehaviour
 			// first and second thresholds. With thresholds 100/200 and score 150, progress is 0.35
 			// + 0.3 * 0.5 = 0.5.
 			tmpCurrentProgress = m_oneStarScoreScale +
-				(m_twoStarScoreScale * ((float)((float)(LevelManager.Instance.CurLevelCore - LevelManager.Instance.StarScoreList[0]) / (float)(LevelManager.Instance.StarScoreList[1] - LevelManager.Instance.StarScoreList[0]))));
+				(m_twoStarScoreScale * ((float)(LevelManager.Instance.CurLevelCore - LevelManager.Instance.StarScoreList[0]) / (LevelManager.Instance.StarScoreList[1] - LevelManager.Instance.StarScoreList[0])));
 		}
 		else if( tmpCompletedCount >= 0)
 		{
                 // Below the first star the first 0.35 of the bar maps straight onto 0 to the first
                 // threshold. With threshold 100 and score 40, progress is 0.14. A first threshold
                 // of zero makes this a division by zero.
-                tmpCurrentProgress = m_oneStarScoreScale *((float) LevelManager.Instance.CurLevelCore / (float)LevelManager.Instance.StarScoreList[0]);
+                tmpCurrentProgress = m_oneStarScoreScale *((float) LevelManager.Instance.CurLevelCore / LevelManager.Instance.StarScoreList[0]);
         }
         // Scores past the last threshold would push the bar over full, so it is clamped to 1.
         if (tmpCurrentProgress > 1)
@@ -1276,7 +1276,7 @@ public class UICtrlGame : MonoBehaviour
                 LuckyBag_txt.text = string.Format("第{0}/{1}关", curState, targetState);
                 LuckyBagSlider_img.gameObject.SetActive(true);
                 // A target state of zero makes this fill a division by zero.
-                LuckyBagSlider_img.fillAmount = (float)curState / (float)targetState;
+                LuckyBagSlider_img.fillAmount = (float)curState / targetState;
             }
             else
             {
