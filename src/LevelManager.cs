@@ -911,7 +911,7 @@ public class LevelManager
     /// <summary>
     /// Puts a red packet on a random live base blocker. Only one red packet exists at a time.
     /// </summary>
-    public void OnCheckCreateRedBacket(bool needGuid)
+    public void OnCheckCreateRedBacket(bool needGuide)
     {
         if (m_RedPacketBlocker != null)
             return;
@@ -936,7 +936,7 @@ public class LevelManager
         m_RedPacketBlocker = m_AllBlockers[index];
         m_RedPacketBlocker.CreateAttachment(ENCollectType.enRedPacket);
 
-        if (needGuid)
+        if (needGuide)
         {
             User.Instance.GuideType = ENGuideType.enRedPacket;
             EventDispatcher.Notify(GlobalEventsName.Events_ShowGuide, m_RedPacketBlocker, ENGuideType.enRedPacket);
@@ -945,7 +945,7 @@ public class LevelManager
         }
     }
 
-    public void OnCheckCreateCoin(bool needGuid)
+    public void OnCheckCreateCoin(bool needGuide)
     {
         if (m_CoinBlocker != null)
             return;
@@ -969,7 +969,7 @@ public class LevelManager
         m_CoinBlocker.CreateAttachment(ENCollectType.enCoin);
     }
 
-    public void OnCheckDailyChest(bool needGuid)
+    public void OnCheckDailyChest(bool needGuide)
     {
         if (m_DailyChestBlocker != null)
             return;
